@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace BradaLio.Interfaces
+{
+    public interface ICheckUpdate
+    {
+        Task<bool> IsUsingLatestVersion();
+        Task<string> GetLatestVersionNumber();
+        Task<string> GetLatestVersionNumber(string appName);
+    }
+}

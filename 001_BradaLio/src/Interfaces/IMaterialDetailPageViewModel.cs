@@ -1,0 +1,9 @@
+using BradaLio.Models;
+
+namespace BradaLio.Interfaces
+{
+    public interface IMaterialDetailPageViewModel : IBasePageViewModel
+    {
+        MenuModel Material { get; set; }
+    }
+}
