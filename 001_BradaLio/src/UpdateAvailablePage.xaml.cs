@@ -4,7 +4,6 @@ using BradaLio.Models;
 using BradaLio.ViewModels;
 using BradaLio.Interfaces;
 using BradaLio.Helpers;
-using BradaLio.Customs;
 using Plugin.Fingerprint.Abstractions;
 using Plugin.Fingerprint;
 using Xamarin.Forms;

@@ -75,6 +75,11 @@ namespace BradaLio
 
             await Shell.Current.GoToAsync(PageEnum.LoginPage.ToString());
         }
+
+        async void btnLogout_Clicked(object sender, EventArgs e)
+        {
+            await OnLogoutButtonClicked(sender, e);
+        }
        
         private void OnSendClick(object sender, EventArgs e)
         {

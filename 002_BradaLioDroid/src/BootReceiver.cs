@@ -15,6 +15,7 @@ namespace BradaLio.Droid
             {
                 if (intent.Action == Intent.ActionBootCompleted)
                 {
+                    (AndroidNotificationManager.Instance ?? new AndroidNotificationManager()).InitNotification();
                 }
             }
             catch (Exception ex)

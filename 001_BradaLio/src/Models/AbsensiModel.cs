@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace BradaLio.Models
 {
@@ -31,5 +32,7 @@ namespace BradaLio.Models
         public int id_out { get; set; }
         public DateTime time_in { get; set; }
         public DateTime time_out { get; set; }
+        public List<TimesheetModel> timesheet { get; set; }
+        public List<LogFPrintModel> logfprint { get; set; }
     }
 }

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 
 
 using BradaLio.Helpers;
-using BradaLio.API;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 

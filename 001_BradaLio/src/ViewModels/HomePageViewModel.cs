@@ -4,7 +4,6 @@ using Plugin.Fingerprint.Abstractions;
 using BradaLio.Helpers;
 using BradaLio.Interfaces;
 using BradaLio.Models;
-using BradaLio.View;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -10,7 +10,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using SearchBar = Xamarin.Forms.SearchBar;
 using ImageButton = Xamarin.Forms.ImageButton;
+using Rect = Android.Graphics.Rect;
 
+[assembly: ExportRenderer(typeof(SearchBar), typeof(DroidStandardSearchBarRenderer))]
 
 namespace BradaLio.Droid.Renderers
 {

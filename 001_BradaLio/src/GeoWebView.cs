@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace BradaLio
+{
+    public class GeoWebView : WebView
+    {
+    }
+}

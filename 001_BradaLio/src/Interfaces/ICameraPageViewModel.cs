@@ -1,0 +1,6 @@
+namespace BradaLio.Interfaces
+{
+    public interface ICameraPageViewModel : IBasePageViewModel
+    {
+    }
+}

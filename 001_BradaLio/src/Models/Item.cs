@@ -1,0 +1,6 @@
+namespace BradaLio.Models
+{
+    public class Item
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BradaLio.Models
+{
+    public class LogFPrintModel
+    {
+        public string time_fx { get; set; }
+    }
+}

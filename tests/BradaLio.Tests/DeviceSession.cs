@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using System.Linq;
+using AndroidDevice;
+using Microsoft.AspNetCore.Builder;
+
+namespace BradaLio.Tests
+{
+    public sealed class DeviceSession : IDisposable
+    {
+        public WebApplication Server { get; } = AttendanceServer.Program.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        public Handset Handset { get; } = new Handset();
+        public string SettingsFile { get; } = Path.GetTempFileName();
+
+        public DeviceSession()
+        {
+            File.Delete(SettingsFile);
+            Server.StartAsync().Wait();
+            Handset.Start(Server.Urls.First(), SettingsFile);
+        }
+
+        public void Dispose()
+        {
+            Handset.Stop();
+            Server.StopAsync().Wait();
+            File.Delete(SettingsFile);
+        }
+    }
+}
