@@ -19,7 +19,8 @@ namespace BradaLio.Droid
             Current = this;
             Forms.Init(this, savedInstanceState);
             LoadApplication(new App());
-            CreateNotificationFromIntent(Intent);
+            var opened = Intent;
+            Xamarin.Forms.Application.Current.PageAppearing += (s, page) => { if (page is HomePage) { CreateNotificationFromIntent(opened); opened = null; } };
         }
 
         protected override void OnNewIntent(Intent intent)

@@ -283,6 +283,10 @@ namespace AndroidDevice
                 case "back":
                     Phone.Foreground?.OnBackPressed();
                     break;
+                case "fingerprint" when words.Length == 2:
+                    CrossFingerprint.IsEnrolled = words[1] == "on";
+                    Print($"(fingerprint {(CrossFingerprint.IsEnrolled ? "enrolled" : "none")})");
+                    break;
                 case "gps" when words.Length == 2 && words[1] == "off":
                     Phone.GpsEnabled = Geolocation.IsEnabled = false;
                     Print("(GPS off)");
@@ -300,6 +304,9 @@ namespace AndroidDevice
                         Phone.Alarms.ForEach(a => Print("(alarm " + a + ")"));
                     Print($"({Phone.FireDueAlarms(DateTimeOffset.Now.ToUnixTimeMilliseconds())} due alarms fired)");
                     break;
+                case "reboot":
+                    Phone.Reboot();
+                    break;
                 case "notifications":
                     lock (Phone.Lock)
                         Phone.Notifications.ForEach(n => Print($"(notification {n.Key}: {n.Value})"));
@@ -309,7 +316,7 @@ namespace AndroidDevice
                         Print("?? no notification " + id);
                     break;
                 default:
-                    Print("?? commands: tap TEXT|NAME, type NAME TEXT, enter NAME, toggle NAME, pick NAME MM/YYYY, back, gps LAT LON [mock], gps off, alarms, notifications, open-notification N, quit");
+                    Print("?? commands: tap TEXT|NAME, type NAME TEXT, enter NAME, toggle NAME, pick NAME MM/YYYY, back, gps LAT LON [mock], gps off, fingerprint on|off, alarms, reboot, notifications, open-notification N, quit");
                     break;
             }
         }
@@ -330,6 +337,12 @@ namespace AndroidDevice
         void Tap(string key)
         {
             var hit = Find<Element>(key);
+            if (hit is ShellSection { Parent: ShellItem item } section)
+            {
+                item.CurrentItem = section;
+                Shell.Current.CurrentItem = item;
+                return;
+            }
             if (hit is Button button)
             {
                 if (button.IsEnabled)
@@ -368,6 +381,12 @@ namespace AndroidDevice
                         names[e] = f.Name;
             var lines = new List<string> { $"== {current.GetType().Name}{(string.IsNullOrEmpty(current.Title) ? "" : ": " + current.Title)} ==" };
             lines.AddRange(Walk(current));
+            if (current.Parent is ShellContent { Parent: ShellSection { Title.Length: > 0 } } && Shell.Current is Shell shell)
+            {
+                var tabs = shell.Items.SelectMany(i => i.Items).Where(s => !string.IsNullOrEmpty(s.Title)).ToList();
+                nodes.AddRange(tabs.Select(s => ((Element)s, s.Title)));
+                lines.Add("menu: " + string.Join(" | ", tabs.Select(s => s.Title)));
+            }
             shown = nodes;
             return string.Join("\n", lines);
         }

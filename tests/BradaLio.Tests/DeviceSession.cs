@@ -8,12 +8,14 @@ namespace BradaLio.Tests
 {
     public sealed class DeviceSession : IDisposable
     {
-        public WebApplication Server { get; } = AttendanceServer.Program.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        public WebApplication Server { get; }
         public Handset Handset { get; } = new Handset();
         public string SettingsFile { get; } = Path.GetTempFileName();
 
-        public DeviceSession()
+        public DeviceSession(string seed = null, Action<WebApplication> setup = null)
         {
+            Server = AttendanceServer.Program.Create(new[] { "--urls", "http://127.0.0.1:0", "--seed", seed ?? Path.Combine(AppContext.BaseDirectory, "seed.json") });
+            setup?.Invoke(Server);
             File.Delete(SettingsFile);
             Server.StartAsync().Wait();
             Handset.Start(Server.Urls.First(), SettingsFile);
