@@ -20,7 +20,7 @@ namespace BradaLio.Droid
             Forms.Init(this, savedInstanceState);
             LoadApplication(new App());
             var opened = Intent;
-            Xamarin.Forms.Application.Current.PageAppearing += (s, page) => { if (page is HomePage) { CreateNotificationFromIntent(opened); opened = null; } };
+            Shell.Current.Navigated += (s, e) => { if (Shell.Current.CurrentPage is HomePage) { CreateNotificationFromIntent(opened); opened = null; } };
         }
 
         protected override void OnNewIntent(Intent intent)

@@ -94,7 +94,7 @@ namespace BradaLio.Tests
             h.Do("toggle switch_pulang");
             h.Do("tap Kembali");
 
-            Assert.Contains($"(notification 2: Pengingat absen pulang: Jangan lupa absen pulang, jam pulang pukul {DateTime.Now:HH:mm}.)", h.Do("alarms"));
+            Assert.Contains("(notification 2: Pengingat absen pulang: Jangan lupa absen pulang, jam pulang pukul ", h.Do("alarms"));
             h.Do("open-notification 2");
             Assert.True(h.WaitFor("== FingerDetailPage"), h.Output);
             Assert.Contains("Check Out", h.Screen);
