@@ -45,6 +45,7 @@ namespace AndroidDevice
         volatile bool busy;
         bool prompted, stopped;
         DateTime lastWork = DateTime.Now;
+        static DateTime lastResponse;
 
         static Handset()
         {
@@ -56,7 +57,10 @@ namespace AndroidDevice
                         if (e.Key == "System.Net.Http.Request")
                             Interlocked.Increment(ref requests);
                         else if (e.Key == "System.Net.Http.Response")
+                        {
+                            lastResponse = DateTime.Now;
                             Interlocked.Decrement(ref requests);
+                        }
                     }));
             }));
         }
@@ -161,7 +165,7 @@ namespace AndroidDevice
             for (var end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(50))
             {
                 var quiet = DateTime.Now - lastWork;
-                if (!busy && queue.Count == 0 && quiet.TotalMilliseconds > 300 && (operations <= 0 && requests <= 0 || Asking || quiet.TotalSeconds > 3))
+                if (!busy && queue.Count == 0 && quiet.TotalMilliseconds > 300 && (DateTime.Now - lastResponse).TotalMilliseconds > 800 && (operations <= 0 && requests <= 0 || Asking || quiet.TotalSeconds > 3))
                     return;
             }
         }

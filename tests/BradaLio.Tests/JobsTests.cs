@@ -22,6 +22,7 @@ namespace BradaLio.Tests
         static DeviceSession LoggedIn(bool remindersSet = true, Action<WebApplication> setup = null)
         {
             var session = new DeviceSession(setup: setup);
+            Assert.True(session.Handset.WaitFor("== LoginPage"), session.Handset.Output);
             Settings.PengaturanNotifikasiKey = remindersSet;
             session.Handset.Do("type txtUsername budi");
             session.Handset.Do("type txtPwd budi123");
@@ -45,7 +46,7 @@ namespace BradaLio.Tests
             using var session = new DeviceSession(seed);
             var h = session.Handset;
 
-            Assert.StartsWith("== UpdateAvailablePage", h.Screen);
+            Assert.True(h.WaitFor("== UpdateAvailablePage"), h.Output);
             Assert.Contains("(Android starts Intent { act=android.intent.action.VIEW dat=market://details?id=", h.Do("tap Update sekarang"));
             Assert.Contains("== LoginPage", h.Do("tap Cancel"));
             File.Delete(seed);
@@ -57,11 +58,11 @@ namespace BradaLio.Tests
             using var session = LoggedIn();
             var url = session.Server.Urls.First();
             var phone = Restart(session, session.Handset);
-            Assert.StartsWith("== HomePage", phone.Screen);
+            Assert.True(phone.WaitFor("== HomePage"), phone.Output);
 
             session.Server.StopAsync().Wait();
             phone = Restart(session, phone);
-            Assert.StartsWith("== ErrorPage", phone.Screen);
+            Assert.True(phone.WaitFor("== ErrorPage"), phone.Output);
             Assert.DoesNotContain("== HomePage", phone.Do("tap Coba Lagi"));
             using var server = AttendanceServer.Program.Create(new[] { "--urls", url });
             server.StartAsync().Wait();
