@@ -387,9 +387,9 @@ namespace AndroidDevice
             lines.AddRange(Walk(current));
             if (current.Parent is ShellContent { Parent: ShellSection { Title.Length: > 0 } } && Shell.Current is Shell shell)
             {
-                var tabs = shell.Items.SelectMany(i => i.Items).Where(s => !string.IsNullOrEmpty(s.Title)).ToList();
-                nodes.AddRange(tabs.Select(s => ((Element)s, s.Title)));
-                lines.Add("menu: " + string.Join(" | ", tabs.Select(s => s.Title)));
+                var menu = shell.Items.SelectMany(i => i.Items).Where(s => !string.IsNullOrEmpty(s.Title)).ToList();
+                nodes.AddRange(menu.Select(s => ((Element)s, s.Title)));
+                lines.Add("menu: " + string.Join(" | ", menu.Select(s => s.Title)));
             }
             shown = nodes;
             return string.Join("\n", lines);
