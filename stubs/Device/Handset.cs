@@ -120,10 +120,21 @@ namespace AndroidDevice
                 seen.UnionWith(Phone.StartedActivities.Concat<object>(Phone.Notifications.Select(n => n.Value)));
             thread = new Thread(Run) { IsBackground = true, Name = "main" };
             thread.Start();
-            Assembly.Load("BradaLio.Android");
+            StartAppProcess();
             Enqueue(() => Phone.LaunchMain(), true);
             ticker = new Timer(_ => Enqueue(() => { }, false), null, 200, 200);
             WaitIdle();
+        }
+
+        // A new process for the app: its own code's static fields start again from their initial values.
+        static void StartAppProcess()
+        {
+            foreach (var t in new[] { typeof(Settings).Assembly, Assembly.Load("BradaLio.Android") }.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                t.TypeInitializer?.Invoke(null, null);
+            }
         }
 
         public void Stop()
@@ -309,6 +320,7 @@ namespace AndroidDevice
                     Print($"({Phone.FireDueAlarms(DateTimeOffset.Now.ToUnixTimeMilliseconds())} due alarms fired)");
                     break;
                 case "reboot":
+                    StartAppProcess();
                     Phone.Reboot();
                     break;
                 case "notifications":

@@ -33,7 +33,6 @@ namespace BradaLio.Tests
             h.Do("tap MASUK");
             Assert.True(h.WaitFor("ALERT Pengaturan Notifikasi"), h.Output);
             Assert.Contains("== CalendarPage", h.Do("y"));
-            App.IS_APP_ACTIVE = false;
             return h;
         }
 
@@ -112,7 +111,15 @@ namespace BradaLio.Tests
             var seed = SeedShiftEndingNow();
             using var s = new DeviceSession(seed);
             var h = LogIn(s);
+            h.Do("gps 3.92285 108.33740");
             h.Do("toggle switch_pulang");
+            h.Do("tap Kembali");
+            Assert.Contains("(notification 2: Pengingat absen pulang", h.Do("alarms"));
+            h.Do("open-notification 2");
+            Assert.True(h.WaitFor("FINGERPRINT"), h.Output);
+            Assert.Contains("Check Out", h.Screen);
+            h.Do("n");
+            h.Do("ok");
 
             Assert.Contains("(the app is closed)", h.Do("reboot"));
             Assert.Equal(new[] { 2, 4 }, Alarms());
