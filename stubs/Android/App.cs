@@ -49,7 +49,6 @@ namespace Android.App
     {
         public string Label { get; set; }
         public string Icon { get; set; }
-        public string Theme { get; set; }
         public bool MainLauncher { get; set; }
         public bool Exported { get; set; }
         public LaunchMode LaunchMode { get; set; }
@@ -68,7 +67,6 @@ namespace Android.App
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
@@ -78,7 +76,7 @@ namespace Android.App
         public string Name { get; }
     }
 
-    public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
+    public enum AlarmType { RtcWakeup = 0 }
 
     public class Alarm
     {
@@ -114,7 +112,6 @@ namespace Android.App
     public enum PendingIntentFlags
     {
         Mutable = 0x2000000,
-        Immutable = 0x4000000,
         UpdateCurrent = 0x8000000,
         CancelCurrent = 0x10000000,
         NoCreate = 0x20000000,
@@ -194,9 +191,9 @@ namespace Android.App
         public class CanceledException : Exception { }
     }
 
-    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4, Max = 5 }
+    public enum NotificationImportance { High = 4 }
 
-    public enum NotificationVisibility { Secret = -1, Private = 0, Public = 1 }
+    public enum NotificationVisibility { Public = 1 }
 
     public class NotificationChannel
     {

@@ -15,7 +15,6 @@ namespace Android.Content
 
         public virtual Res.Resources Resources => Phone.Resources;
         public virtual string PackageName => Phone.PackageName;
-        public virtual Context ApplicationContext => Phone.App;
         public ContentResolver ContentResolver { get; } = new ContentResolver();
 
         public object GetSystemService(string name)

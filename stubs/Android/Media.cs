@@ -4,9 +4,9 @@ using Android.Content;
 
 namespace Android.Media
 {
-    public enum AudioUsageKind { Unknown = 0, Media = 1, Alarm = 4, Notification = 5, NotificationRingtone = 6, AssistanceSonification = 13 }
+    public enum AudioUsageKind { Unknown = 0, NotificationRingtone = 6, AssistanceSonification = 13 }
 
-    public enum AudioContentType { Unknown = 0, Speech = 1, Music = 2, Movie = 3, Sonification = 4 }
+    public enum AudioContentType { Unknown = 0, Sonification = 4 }
 
     public class AudioAttributes
     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { M = 23, N = 24, O = 26, P = 28, Q = 29, R = 30, S = 31, Tiramisu = 33 }
+    public enum BuildVersionCodes { }
 
     public static class Build
     {
@@ -33,10 +33,8 @@ namespace Android.OS
     {
         Partial = 1,
         ScreenDim = 6,
-        ScreenBright = 10,
         Full = 26,
-        AcquireCausesWakeup = 0x10000000,
-        OnAfterRelease = 0x20000000
+        AcquireCausesWakeup = 0x10000000
     }
 
     public class PowerManager
@@ -46,31 +44,19 @@ namespace Android.OS
         public bool IsIgnoringBatteryOptimizations(string packageName) =>
             packageName == Phone.PackageName && Phone.IgnoringBatteryOptimizations;
 
-        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(levelAndFlags, tag);
+        public WakeLock NewWakeLock(WakeLockFlags levelAndFlags, string tag) => new WakeLock(levelAndFlags);
 
         public class WakeLock
         {
-            internal WakeLock(WakeLockFlags flags, string tag) { Flags = flags; Tag = tag; }
+            readonly WakeLockFlags flags;
 
-            public WakeLockFlags Flags { get; }
-            public string Tag { get; }
-            public long TimeoutMillis { get; private set; }
-            public DateTime AcquiredAt { get; private set; }
-            public bool Released { get; private set; }
-            public bool IsHeld => AcquiredAt != default && !Released && (TimeoutMillis <= 0 || DateTime.Now < AcquiredAt.AddMilliseconds(TimeoutMillis));
+            internal WakeLock(WakeLockFlags flags) { this.flags = flags; }
 
             public void Acquire(long timeout)
             {
-                TimeoutMillis = timeout;
-                AcquiredAt = DateTime.Now;
-                Released = false;
-                if (Flags.HasFlag(WakeLockFlags.AcquireCausesWakeup) && ((int)Flags & 0xffff) != (int)WakeLockFlags.Partial)
+                if (flags.HasFlag(WakeLockFlags.AcquireCausesWakeup) && ((int)flags & 0xffff) != (int)WakeLockFlags.Partial)
                     Phone.Interactive = true;
-                lock (Phone.Lock)
-                    Phone.WakeLocks.Add(this);
             }
-
-            public void Release() => Released = true;
         }
     }
 }

@@ -36,12 +36,10 @@ namespace Android
         public static Dictionary<string, NotificationChannel> Channels { get; } = new Dictionary<string, NotificationChannel>();
         public static List<KeyValuePair<int, Notification>> Notifications { get; } = new List<KeyValuePair<int, Notification>>();
         public static List<Intent> StartedActivities { get; } = new List<Intent>();
-        public static List<PowerManager.WakeLock> WakeLocks { get; } = new List<PowerManager.WakeLock>();
         public static List<Ringtone> Ringtones { get; } = new List<Ringtone>();
         public static List<Activity> Activities { get; } = new List<Activity>();
 
         public static Activity Foreground => Activities.LastOrDefault();
-        public static bool SoundPlaying => Ringtones.Any(r => r.IsPlaying);
 
         public static Action<Intent> ActivityLauncher { get; set; } = intent => Launch(intent);
 
@@ -131,7 +129,6 @@ namespace Android
                 Alarms.Clear();
                 PendingIntents.Clear();
                 Notifications.Clear();
-                WakeLocks.Clear();
                 Ringtones.ForEach(r => r.Stop());
                 Activities.Clear();
             }

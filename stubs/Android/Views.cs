@@ -10,13 +10,8 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
-        Left = 3,
-        Right = 5,
-        CenterVertical = 16,
         Top = 48,
         Bottom = 80,
-        CenterHorizontal = 1,
         Center = 17
     }
 
@@ -24,16 +19,13 @@ namespace Android.Views
     public enum SystemUiFlags
     {
         Visible = 0,
-        LowProfile = 1,
-        HideNavigation = 2,
-        Fullscreen = 4,
         LightStatusBar = 8192
     }
 
     [Flags]
     public enum StatusBarVisibility { Visible = 0, Hidden = 1 }
 
-    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
+    public enum LayerType { None = 0, Software = 1 }
 
     public class View
     {

@@ -6,9 +6,9 @@ using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
 {
-    public enum GeolocationAccuracy { Default, Lowest, Low, Medium, High, Best }
+    public enum GeolocationAccuracy { Default, Low, Medium, High, Best }
 
-    public enum DistanceUnits { Kilometers, Miles }
+    public enum DistanceUnits { Kilometers }
 
     public enum PermissionStatus { Unknown, Denied, Granted }
 
@@ -35,8 +35,7 @@ namespace Xamarin.Essentials
             double Rad(double degrees) => degrees * Math.PI / 180;
             var h = Math.Pow(Math.Sin(Rad(locationEnd.Latitude - locationStart.Latitude) / 2), 2)
                 + Math.Cos(Rad(locationStart.Latitude)) * Math.Cos(Rad(locationEnd.Latitude)) * Math.Pow(Math.Sin(Rad(locationEnd.Longitude - locationStart.Longitude) / 2), 2);
-            var km = 2 * 6371.0 * Math.Asin(Math.Sqrt(h));
-            return units == DistanceUnits.Miles ? km / 1.609344 : km;
+            return 2 * 6371.0 * Math.Asin(Math.Sqrt(h));
         }
     }
 

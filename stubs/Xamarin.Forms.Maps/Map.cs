@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 namespace Xamarin.Forms.Maps
 {
-    public enum MapType { Street, Satellite, Hybrid }
+    public enum MapType { Street, Hybrid }
 
     public readonly struct Position
     {

@@ -41,8 +41,7 @@ namespace BradaLio.Tests
         [Fact]
         public void OutdatedVersionOpensTheUpdatePage()
         {
-            var seed = Path.GetTempFileName();
-            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")).Replace("\"version\": \"1.0\"", "\"version\": \"1.1\""));
+            var seed = TestServer.SeedWith("\"version\": \"1.0\"", "\"version\": \"1.1\"");
             using var session = new DeviceSession(seed);
             var h = session.Handset;
 

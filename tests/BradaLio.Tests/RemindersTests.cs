@@ -42,12 +42,7 @@ namespace BradaLio.Tests
                 return Phone.Alarms.Select(a => int.Parse(a.Operation.Intent.GetStringExtra(AndroidNotificationManager.MessageIdKey))).OrderBy(i => i).ToArray();
         }
 
-        static string SeedShiftEndingNow()
-        {
-            var seed = Path.GetTempFileName();
-            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")).Replace("\"jam_out\": \"16:00\"", $"\"jam_out\": \"{DateTime.Now:HH:mm}\""));
-            return seed;
-        }
+        static string SeedShiftEndingNow() => TestServer.SeedWith("\"jam_out\": \"16:00\"", $"\"jam_out\": \"{DateTime.Now:HH:mm}\"");
 
         [Fact]
         public void SettingsSwitchesSaveAndScheduleOrCancelTheReminders()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -123,8 +122,7 @@ namespace BradaLio.Tests
         [Fact]
         public async Task VersionCheckComparesTheInstalledVersion()
         {
-            var newer = Path.GetTempFileName();
-            File.WriteAllText(newer, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")).Replace("\"version\": \"1.0\"", "\"version\": \"1.1\""));
+            var newer = TestServer.SeedWith("\"version\": \"1.0\"", "\"version\": \"1.1\"");
 
             using (new TestServer())
                 Assert.True(await new CheckUpdate().IsUsingLatestVersion());

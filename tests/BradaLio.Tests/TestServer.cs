@@ -49,5 +49,12 @@ namespace BradaLio.Tests
         }
 
         public void Dispose() => app.StopAsync().GetAwaiter().GetResult();
+
+        public static string SeedWith(string text, string replacement)
+        {
+            var seed = Path.GetTempFileName();
+            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")).Replace(text, replacement));
+            return seed;
+        }
     }
 }
