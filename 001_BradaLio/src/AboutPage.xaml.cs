@@ -43,7 +43,7 @@ namespace BradaLio
 
                         double l_Latitude = location.Latitude;
                         double l_Longitude = location.Longitude;
-                        double l_Altitude = (double)location.Altitude;
+                        double l_Altitude = location.Altitude ?? 0;
 
                         PolygonsViewModel polygonsViewModel = new PolygonsViewModel(l_Latitude,
                                                                                   l_Longitude,
@@ -54,8 +54,9 @@ namespace BradaLio
                         valueArgument.lt = l_Latitude;
                         valueArgument.lg = l_Longitude;
                         valueArgument.al = l_Altitude;
+                        valueArgument.BindingContext = polygonsViewModel;
 
-                        await Shell.Current.GoToAsync($"//{valueArgument}");
+                        await Shell.Current.Navigation.PushAsync(valueArgument);
                     }
                     catch (FeatureNotSupportedException fnsEx)
                     {
@@ -90,7 +91,7 @@ namespace BradaLio
             try
             {
                 var userLocation = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.High,
-                                                                                             new TimeSpan(5000)));
+                                                                                             TimeSpan.FromMilliseconds(5000)));
                 if (userLocation != null)
                 {
                     try

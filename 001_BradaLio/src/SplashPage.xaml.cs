@@ -114,6 +114,7 @@ namespace BradaLio
             }
             catch (Exception)
             {
+                await Shell.Current.GoToAsync($"{PageEnum.ErrorPage.ToString()}");
             }
         }
     }

@@ -83,10 +83,7 @@ namespace BradaLio.Droid
                 long futureInMillis = GetNotifyTime(notifyTime.Value);
                 AlarmManager alarmManager = Android.App.Application.Context.GetSystemService(Context.AlarmService) as AlarmManager;
                 
-                if (request_schedule_exact_alarm(true))
-                {
-                    alarmManager.SetInexactRepeating(AlarmType.RtcWakeup, futureInMillis, (long)xinterval, pendingIntent);
-                }
+                alarmManager.SetInexactRepeating(AlarmType.RtcWakeup, futureInMillis, (long)xinterval, pendingIntent);
             }
             catch (Exception ex) { }
         }
@@ -245,8 +242,8 @@ namespace BradaLio.Droid
         public async Task<TResult> GetAsync<TResult>(string uri)
         {
             string authToken = Settings.AccessToken;
-            HttpClient httpClient = CreateHttpClient(authToken);
-            HttpResponseMessage response = await httpClient.GetAsync(uri);
+            using HttpClient httpClient = CreateHttpClient(authToken);
+            using HttpResponseMessage response = await httpClient.GetAsync(uri);
             var serialized = await response.Content.ReadAsStringAsync();
 
             var _serializerSettings = new JsonSerializerSettings

@@ -108,7 +108,10 @@ namespace AndroidDevice
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
             if (settingsFile != null)
+            {
                 CrossSettings.FilePath = settingsFile;
+                SecureStorage.FilePath = settingsFile + ".secure";
+            }
             if (apiUrl != null)
                 Settings.BaseApiAddress = apiUrl;
             CrossFingerprint.Scan = async c => Yes(await Ask($"FINGERPRINT {c.Title}: {c.Reason}\n  finger? (y/n)"), null);
@@ -377,9 +380,9 @@ namespace AndroidDevice
 
         void Pick(string key, string monthYear)
         {
-            if (Find<Picker>(key) is Picker picker && DateTime.TryParseExact(monthYear, "M/yyyy", null, DateTimeStyles.None, out var month))
+            if (Find<Picker>(key) is Picker picker && DateTime.TryParseExact(monthYear, "M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var month))
             {
-                var item = picker.ItemsSource?.Cast<object>().FirstOrDefault(i => i?.ToString() == month.ToString("MM/yyyy"));
+                var item = picker.ItemsSource?.Cast<object>().FirstOrDefault(i => i?.ToString() == month.ToString("MM/yyyy", CultureInfo.InvariantCulture));
                 if (item == null)
                     Print($"?? {key} has no {monthYear}");
                 else

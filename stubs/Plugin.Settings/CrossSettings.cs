@@ -18,6 +18,7 @@ namespace Plugin.Settings.Abstractions
         void AddOrUpdateValue(string key, bool value);
         void AddOrUpdateValue(string key, DateTime value);
         void AddOrUpdateValue(string key, double value);
+        void Remove(string key, string fileName = null);
     }
 }
 
@@ -73,5 +74,6 @@ namespace Plugin.Settings
         public void AddOrUpdateValue(string key, bool value) => Set(key, value.ToString());
         public void AddOrUpdateValue(string key, DateTime value) => Set(key, value.ToString("o", CultureInfo.InvariantCulture));
         public void AddOrUpdateValue(string key, double value) => Set(key, value.ToString("R", CultureInfo.InvariantCulture));
+        public void Remove(string key, string fileName = null) => Set(key, null);
     }
 }

@@ -1,8 +1,10 @@
-// Stand-in for the Xamarin.Essentials package: position, browser and permission come from the device.
+// Stand-in for the Xamarin.Essentials package: position, browser, permission and secure storage come from the device.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 
 namespace Xamarin.Essentials
 {
@@ -58,6 +60,46 @@ namespace Xamarin.Essentials
     public static class Geocoding
     {
         public static Task<IEnumerable<Location>> GetLocationsAsync(string address) => Task.FromResult(Enumerable.Empty<Location>());
+    }
+
+    // On Android the values are encrypted with a Keystore key, apart from the app's preferences; the device here keeps
+    // them in its own file, apart from the settings file.
+    public static class SecureStorage
+    {
+        public static string FilePath { get; set; } = "securestorage.json";
+
+        static Dictionary<string, string> Load() => File.Exists(FilePath)
+            ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath))
+            : new Dictionary<string, string>();
+
+        static void Change(Action<Dictionary<string, string>> change)
+        {
+            lock (typeof(SecureStorage))
+            {
+                var values = Load();
+                change(values);
+                File.WriteAllText(FilePath, JsonConvert.SerializeObject(values));
+            }
+        }
+
+        public static Task<string> GetAsync(string key)
+        {
+            lock (typeof(SecureStorage))
+                return Task.FromResult(Load().TryGetValue(key, out var value) ? value : null);
+        }
+
+        public static Task SetAsync(string key, string value)
+        {
+            Change(values => values[key] = value ?? throw new ArgumentNullException(nameof(value)));
+            return Task.CompletedTask;
+        }
+
+        public static bool Remove(string key)
+        {
+            var removed = false;
+            Change(values => removed = values.Remove(key));
+            return removed;
+        }
     }
 
     public static class Browser

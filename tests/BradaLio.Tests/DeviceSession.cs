@@ -26,6 +26,7 @@ namespace BradaLio.Tests
             Handset.Stop();
             Server.StopAsync().Wait();
             File.Delete(SettingsFile);
+            File.Delete(SettingsFile + ".secure");
         }
     }
 }

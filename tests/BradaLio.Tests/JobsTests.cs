@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AndroidDevice;
@@ -178,6 +179,9 @@ namespace BradaLio.Tests
             Assert.Contains("ALERT Gagal: Data absensi tidak valid.", h.Do("y"));
             Assert.Contains("== FingerPage", h.Do("ok"));
             Assert.DoesNotContain("* IN", h.Screen);
+            session.Server.StopAsync().Wait();
+            h.Do("tap Check In");
+            Assert.Contains("ALERT Error: ", h.Do("y"));
         }
 
         [Fact]
@@ -185,6 +189,7 @@ namespace BradaLio.Tests
         {
             using var session = LoggedIn();
             var h = session.Handset;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("id-ID");
             h.Do(Inside);
             h.Do("tap Finger Print");
             h.Do("tap Check In");
@@ -194,13 +199,16 @@ namespace BradaLio.Tests
             var today = DateTime.Today.ToString("dd-MM-yyyy");
             var before = DateTime.Today.AddMonths(-1);
 
-            Assert.Matches($@"\* {today}  IN  :   \d\d:\d\d  \w+  OUT :   -", h.Do("tap Riwayat Absensi"));
+            Assert.Matches($@"\* {today}  IN  :   \d\d[:.]\d\d  \w+  OUT :   -", h.Do("tap Riwayat Absensi"));
             var shown = h.Do($"pick Bulan {before:M/yyyy}");
             Assert.Contains($"* 01-{before:MM-yyyy}  IN  :   -", shown);
             Assert.DoesNotContain(today, shown);
             h.Do("back");
-            Assert.Matches($@"Log Finger Print\n# {today}  \w+\n  \* \d\d:\d\d:\d\d\n", h.Do("tap Log Finger"));
+            Assert.Matches($@"Log Finger Print\n# {today}  \w+\n  \* \d\d[:.]\d\d[:.]\d\d\n", h.Do("tap Log Finger"));
             Assert.DoesNotContain("# ", h.Do($"pick Bulan {before:M/yyyy}"));
+            session.Server.StopAsync().Wait();
+            Assert.Contains("ALERT Error: ", h.Do($"pick Bulan {DateTime.Today:M/yyyy}"));
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         }
 
         [Fact]

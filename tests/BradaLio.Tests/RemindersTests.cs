@@ -64,6 +64,10 @@ namespace BradaLio.Tests
             Phone.CanScheduleExactAlarms = false;
             try
             {
+                lock (Phone.Lock)
+                    Phone.Alarms.Clear();
+                Assert.DoesNotContain("REQUEST_SCHEDULE_EXACT_ALARM", h.Do("toggle switch_masuk"));
+                Assert.Equal(new[] { 1, 3 }, Alarms());
                 Assert.Contains("act=android.settings.REQUEST_SCHEDULE_EXACT_ALARM", h.Do("toggle switch_sch_alarm"));
                 Assert.True(Settings.IsScheduleExactAlarm);
                 Phone.SdkLevel = 30;
@@ -170,13 +174,14 @@ namespace BradaLio.Tests
             Assert.Equal(started, Phone.StartedActivities.Count);
 
             var renderer = (SearchBarRenderer)Activator.CreateInstance(Registrar.Registered.GetHandlerType(typeof(SearchBar)), MainActivity.Current);
-            renderer.SetElement(new SearchBar { BackgroundColor = Xamarin.Forms.Color.White });
+            renderer.SetElement(new SearchBar { BackgroundColor = Xamarin.Forms.Color.LightYellow });
             var background = Assert.IsType<LayerDrawable>(renderer.Control.Background);
             var inset = background.Insets[0];
             Assert.Equal((10, 20, 10, 20), (inset.Left, inset.Top, inset.Right, inset.Bottom));
             var shape = Assert.IsType<ShapeDrawable>(background.Layers[0]);
             Assert.Equal((10, 10, 10, 10), (shape.Padding.Left, shape.Padding.Top, shape.Padding.Right, shape.Padding.Bottom));
             Assert.Equal((20f, 0f, Android.Graphics.Color.LightGray.ToArgb()), (shape.Paint.ShadowRadius, shape.Paint.ShadowDy, shape.Paint.ShadowColor.ToArgb()));
+            Assert.Equal(Xamarin.Forms.Color.LightYellow.ToAndroid().ToArgb(), shape.Paint.Color.ToArgb());
             Assert.Equal((LayerType.Software, false), (renderer.Control.LayerType, renderer.Control.ClipToPadding));
         }
 

@@ -37,6 +37,7 @@ namespace BradaLio.Tests
             Assert.True(Settings.AccessTokenExpirationDate > DateTime.Now);
             Assert.Equal(("1001", "Budi Santoso", "198501012010011001", "501", "budi.jpg"), (Settings.pegawai_id, Settings.nama, Settings.nip, Settings.idwenrollnumber, Settings.photo));
             Assert.Equal(("budi", "budi123", "U001", "10", "Pegawai"), (Settings.username, Settings.pwd, Settings.userid, Settings.unitid, Settings.Roles));
+            Assert.DoesNotContain("budi123", System.IO.File.ReadAllText(Plugin.Settings.CrossSettings.FilePath));
             Assert.Equal(DateTime.Today.AddHours(7.5), Settings.notif_jam_in());
             Assert.Equal(DateTime.Today.AddHours(16), Settings.notif_jam_out());
             var area = JsonConvert.DeserializeObject<IEnumerable<GeoLocationModel>>(Settings.FPGeoLocation).Single();

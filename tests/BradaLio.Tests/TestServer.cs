@@ -42,6 +42,7 @@ namespace BradaLio.Tests
             catch (InvalidOperationException) { Device.PlatformServices = DispatchProxy.Create<IPlatformServices, NoPlatform>(); }
             DependencyService.RegisterSingleton<ILatestVersion>(new TestVersion());
             CrossSettings.FilePath = Path.GetTempFileName();
+            Xamarin.Essentials.SecureStorage.FilePath = CrossSettings.FilePath + ".secure";
             var args = new[] { "--Logging:LogLevel:Default", "Warning" };
             app = AttendanceServer.Program.Create(seedPath == null ? args : args.Concat(new[] { "--seed", seedPath }).ToArray());
             app.StartAsync().GetAwaiter().GetResult();

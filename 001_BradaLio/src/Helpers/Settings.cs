@@ -122,11 +122,16 @@ namespace BradaLio.Helpers
       {
           get
           {
-              return AppSettings.GetValueOrDefault(paswordKey, "");
+              // A password saved in plain text by an earlier version moves to the secure storage.
+              var plain = AppSettings.GetValueOrDefault(paswordKey, "");
+              if (plain != "") pwd = plain;
+              return Xamarin.Essentials.SecureStorage.GetAsync(paswordKey).Result ?? "";
           }
           set
           {
-              AppSettings.AddOrUpdateValue(paswordKey, value);
+              AppSettings.Remove(paswordKey);
+              if (string.IsNullOrEmpty(value)) Xamarin.Essentials.SecureStorage.Remove(paswordKey);
+              else Xamarin.Essentials.SecureStorage.SetAsync(paswordKey, value).Wait();
           }
       }
 
@@ -479,7 +484,7 @@ namespace BradaLio.Helpers
             }
             catch (Exception) {
                 AppSettings.AddOrUpdateValue(isnotifikasiAbsenMasukKey, false);
-                return true;
+                return false;
             }
         }
         set
@@ -501,7 +506,7 @@ namespace BradaLio.Helpers
             catch (Exception)
             {
                 AppSettings.AddOrUpdateValue(isnotifikasiAbsenPulangKey, false);
-                return true;
+                return false;
             }
         }
         set
@@ -523,7 +528,7 @@ namespace BradaLio.Helpers
             catch (Exception)
             {
                 AppSettings.AddOrUpdateValue(isscheduleExactalarmKey, false);
-                return true;
+                return false;
             }
         }
         set

@@ -69,9 +69,8 @@ namespace BradaLio.ViewModels
             });
 
 
-            // The setter parses this text back with Convert.ToDateTime under the current culture,
-            // so the month-first order must suit that culture. Setting it also sets filterdate and
-            // starts a load.
+            // The setter parses this text back in this month-first order, whatever the culture.
+            // Setting it also sets filterdate and starts a load.
             MYPickerDate = DateTime.Now.ToString("MM.dd.yyyy");
             MaxDate = DateTime.Now.ToString("MM.dd.yyyy");
             filterdate = DateTime.Now;
@@ -122,7 +121,7 @@ namespace BradaLio.ViewModels
                     OnPropertyChanged("MYPickerDate");
                     // A new date string reloads the list. Setting the same string again does
                     // nothing, because of the check above.
-                    filterdate = Convert.ToDateTime(MYPickerDate);
+                    filterdate = DateTime.ParseExact(MYPickerDate, "MM.dd.yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     LoadItemsCommand.Execute(null);
                 }
             }
@@ -167,8 +166,9 @@ namespace BradaLio.ViewModels
                 TimesheetItems =items.ToObservableCollection<HistoryAbsensiModel>();
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await _navigationService.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {

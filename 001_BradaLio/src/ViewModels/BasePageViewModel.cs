@@ -12,9 +12,11 @@ namespace BradaLio.ViewModels
     {
         public ICommand GoBackCommand { get; protected set; }
         private bool _isBusy;
+        protected readonly INavigationService _navigationService;
 
         public BasePageViewModel(INavigationService navigationService)
         {
+            _navigationService = navigationService;
             GoBackCommand = new RelayCommand(() => { navigationService.Pop(); });
         }
 

@@ -130,6 +130,9 @@ namespace BradaLio.ViewModels
             }
             catch (Exception ex)
             {
+                Settings.IsShowAlert = true;
+                Settings.AlertHead = "Error";
+                Settings.AlertText = ex.Message;
                 return false;
             }
             finally
@@ -147,6 +150,7 @@ namespace BradaLio.ViewModels
 
             try
             {
+                Settings.IsShowAlert = false;
                 int jenis = -1;
                 if (scanningtype.ScanningTypeEnum == ScanningTypeEnum.CheckIn)
                 {
@@ -184,6 +188,9 @@ namespace BradaLio.ViewModels
             }
             catch (Exception ex)
             {
+                Settings.IsShowAlert = true;
+                Settings.AlertHead = "Error";
+                Settings.AlertText = ex.Message;
                 return false;
             }
             finally

@@ -140,6 +140,7 @@ namespace BradaLio.ViewModels
             }
             catch (Exception ex)
             {
+                await _navigationService.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {

@@ -112,6 +112,7 @@ namespace BradaLio.ViewModels
                 return;
             IsRefreshing = true;
             PopularItems = _itemsService.GetPopularItems();
+            OnPropertyChanged(nameof(PopularItems));
             profil = new ProfileModel()
             {
                 nama = Settings.nama ?? "",

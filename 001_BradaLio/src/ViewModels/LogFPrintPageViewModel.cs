@@ -99,7 +99,7 @@ namespace BradaLio.ViewModels
                 {
                     _mypickerDate = value;
                     OnPropertyChanged("MYPickerDate");
-                    filterdate = Convert.ToDateTime(MYPickerDate);
+                    filterdate = DateTime.ParseExact(MYPickerDate, "MM.dd.yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     LoadItemsCommand.Execute(null);
                 }
             }
@@ -145,6 +145,7 @@ namespace BradaLio.ViewModels
             }
             catch (Exception ex)
             {
+                await _navigationService.DisplayAlert("Error", ex.Message, "OK");
             }
             finally
             {

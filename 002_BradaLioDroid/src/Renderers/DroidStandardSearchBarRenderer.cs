@@ -63,7 +63,7 @@ namespace BradaLio.Droid.Renderers
 
                    // Radius 60 with elevation 10 centered gives padding 10 on every side, a shadow
                    // blur of 20 and layer insets of 10 left and right and 20 top and bottom.
-                   var shadow = control.GenerateBackgroundWithShadow(Android.Graphics.Color.White, 60, Android.Graphics.Color.LightGray, 10, GravityFlags.Center);
+                   var shadow = control.GenerateBackgroundWithShadow(Element.BackgroundColor.IsDefault ? Android.Graphics.Color.White : color, 60, Android.Graphics.Color.LightGray, 10, GravityFlags.Center);
 
                    control.SetClipToPadding(false);
                    control.SetBackground(shadow);

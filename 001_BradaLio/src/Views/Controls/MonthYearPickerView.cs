@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Xamarin.Forms;
 
 namespace BradaLio.Views.Controls
@@ -21,8 +22,8 @@ namespace BradaLio.Views.Controls
             Content = _picker;
             _picker.SelectedIndexChanged += (sender, e) =>
             {
-                if (_picker.SelectedItem is string item && (string.IsNullOrEmpty(Date) || Convert.ToDateTime(Date).ToString(ItemFormat) != item))
-                    Date = DateTime.ParseExact(item, ItemFormat, null).ToString(DateFormat);
+                if (_picker.SelectedItem is string item && (string.IsNullOrEmpty(Date) || Parse(Date).ToString(ItemFormat, CultureInfo.InvariantCulture) != item))
+                    Date = DateTime.ParseExact(item, ItemFormat, CultureInfo.InvariantCulture).ToString(DateFormat, CultureInfo.InvariantCulture);
             };
         }
 
@@ -53,18 +54,21 @@ namespace BradaLio.Views.Controls
         void Fill()
         {
             var items = new List<string>();
-            var min = string.IsNullOrEmpty(MinDate) ? DateTime.Now : Convert.ToDateTime(MinDate);
-            var max = string.IsNullOrEmpty(MaxDate) ? DateTime.Now : Convert.ToDateTime(MaxDate);
+            var min = string.IsNullOrEmpty(MinDate) ? DateTime.Now : Parse(MinDate);
+            var max = string.IsNullOrEmpty(MaxDate) ? DateTime.Now : Parse(MaxDate);
             for (var month = new DateTime(max.Year, max.Month, 1); month >= new DateTime(min.Year, min.Month, 1); month = month.AddMonths(-1))
-                items.Add(month.ToString(ItemFormat));
+                items.Add(month.ToString(ItemFormat, CultureInfo.InvariantCulture));
             _picker.ItemsSource = items;
             Select();
         }
 
+        // Month first, as the view models (MM.dd.yyyy) and the XAML (MM/dd/yyyy) write it, whatever the culture.
+        static DateTime Parse(string date) => DateTime.Parse(date, CultureInfo.InvariantCulture);
+
         void Select()
         {
             if (_picker.ItemsSource != null && !string.IsNullOrEmpty(Date))
-                _picker.SelectedItem = Convert.ToDateTime(Date).ToString(ItemFormat);
+                _picker.SelectedItem = Parse(Date).ToString(ItemFormat, CultureInfo.InvariantCulture);
         }
     }
 }
