@@ -55,7 +55,7 @@ namespace BradaLio.Droid
                 Instance = this;
             }
         }
-        public void SendNotification(int id, DateTime? notifyTime = null, long? xinterval = 86400000L)
+        public void SendNotification(int id, DateTime? notifyTime = null, long? xinterval = AlarmManager.IntervalDay)
         {
             try
             {
@@ -71,7 +71,7 @@ namespace BradaLio.Droid
                 CancelNotification(id, notificationIntent);
 
                 PendingIntent pendingIntent;
-                if ((int)Build.VERSION.SdkInt >= 31)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.S)
                 {//12
                     pendingIntent = PendingIntent.GetBroadcast(global::Android.App.Application.Context, id, notificationIntent, PendingIntentFlags.CancelCurrent | PendingIntentFlags.Mutable);
                 }
@@ -147,7 +147,7 @@ namespace BradaLio.Droid
                             resultIntent.PutExtra(MessageIdKey, id.ToString());
                             ErrType = 4;
                             PendingIntent resultPendingIntent;
-                            if ((int)Build.VERSION.SdkInt >= 31)
+                            if (Build.VERSION.SdkInt >= BuildVersionCodes.S)
                             {//12
                                 resultPendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, pendingIntentId, resultIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Mutable);
                             }
@@ -301,7 +301,7 @@ namespace BradaLio.Droid
                 Intent notificationIntent = new Intent(Android.App.Application.Context, typeof(AlarmHandler));
 
                 PendingIntent pendingIntent;
-                if ((int)Build.VERSION.SdkInt >= 31)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.S)
                 {//12
                     pendingIntent = PendingIntent.GetBroadcast(global::Android.App.Application.Context, id, notificationIntent, PendingIntentFlags.CancelCurrent | PendingIntentFlags.Mutable);
                 }
@@ -323,7 +323,7 @@ namespace BradaLio.Droid
             try
             {
                 PendingIntent pendingIntent;
-                if ((int)Build.VERSION.SdkInt >= 31)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.S)
                 {//12
                     pendingIntent = PendingIntent.GetBroadcast(global::Android.App.Application.Context, id, intent, PendingIntentFlags.NoCreate | PendingIntentFlags.Mutable);
                 }
@@ -344,7 +344,7 @@ namespace BradaLio.Droid
         {
             manager = (NotificationManager)global::Android.App.Application.Context.GetSystemService(global::Android.Content.Context.NotificationService);
             
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 Android.Net.Uri soundUri = Android.Net.Uri.Parse(string.Format("android.resource://{0}/{1}", Android.App.Application.Context.PackageName, Resource.Raw.alarm));
 
@@ -446,7 +446,7 @@ namespace BradaLio.Droid
         {
             try
             {
-                if ((int)Build.VERSION.SdkInt >= 23)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                 {
                     PowerManager powerManager = Android.App.Application.Context.GetSystemService(Context.PowerService) as PowerManager;
                     string packageName = "com.cymetix.bradalio";
@@ -472,7 +472,7 @@ namespace BradaLio.Droid
         {
             try
             {
-                if ((int)Build.VERSION.SdkInt >= 23)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                 {//23
                     PowerManager powerManager = Android.App.Application.Context.GetSystemService(Context.PowerService) as PowerManager;
                     string packageName = "com.cymetix.bradalio";
@@ -499,7 +499,7 @@ namespace BradaLio.Droid
             bool status = true;
             try
             {
-                if ((int)Build.VERSION.SdkInt >= 31)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.S)
                 {//12
                     AlarmManager alarmManager = Android.App.Application.Context.GetSystemService(Context.AlarmService) as AlarmManager;
                     if ((!alarmManager.CanScheduleExactAlarms()) || (alarmManager.CanScheduleExactAlarms() && !isRequest))

@@ -90,6 +90,8 @@ namespace Android.App
 
     public class AlarmManager
     {
+        public const long IntervalDay = 86400000;
+
         public void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
         {
             lock (Phone.Lock)

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { }
+    public enum BuildVersionCodes { M = 23, O = 26, S = 31 }
 
     public static class Build
     {
